@@ -31,7 +31,7 @@ namespace GarnoRen.Utils.Tests
             }
         }
 
-        /// <summary>Job 1: one exception as text, with or without stacktraces.</summary>
+        /// <summary>One exception as text, with or without stacktraces.</summary>
         [Fact]
         public void OneExceptionAsText()
         {
@@ -41,7 +41,7 @@ namespace GarnoRen.Utils.Tests
             Assert.Equal(Full, ExceptionHandling.ConstructFullExceptionChainString(Thrown, true));
         }
 
-        /// <summary>Job 2: several exceptions as one text, each chain followed by a line break; a never thrown exception has an empty stacktrace line.</summary>
+        /// <summary>Several exceptions as one text, each chain followed by a line break; a never thrown exception has an empty stacktrace line.</summary>
         [Fact]
         public void SeveralExceptionsAsOneText()
         {
@@ -50,7 +50,7 @@ namespace GarnoRen.Utils.Tests
             Assert.Equal(Full + NL + "second" + NL + NL + NL, ExceptionHandling.ConstructFullExceptionChainString(exs));
         }
 
-        /// <summary>Job 3: the chain is appended to the caller's stringbuilder, with stacktraces unless told otherwise.</summary>
+        /// <summary>The chain is appended to the caller's stringbuilder, with stacktraces unless told otherwise.</summary>
         [Fact]
         public void ChainIntoCallersStringBuilder()
         {
